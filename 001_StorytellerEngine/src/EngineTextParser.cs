@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ISE.Framework.Extensions;
 using StorytellerEngine.Events;
 using StorytellerEngine.Filters;
 using StorytellerEngine.GameEntities;

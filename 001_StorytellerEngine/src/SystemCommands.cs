@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using StorytellerEngine.Parser;
-using static StorytellerEngine.Parser.Dictionary;
+using StorytellerEngine.Parser.Dictionary;
 
 namespace StorytellerEngine
 {

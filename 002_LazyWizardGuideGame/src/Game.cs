@@ -11,7 +11,6 @@ using StorytellerEngine.GameEntities.Abilities;
 using StorytellerEngine.GameLibrary;
 using StorytellerEngine.GameLibrary.DSL;
 using StorytellerEngine.Utils;
-using StorytellerEngine.Zork.GameEntities;
 
 namespace LazyWizardGuide.Game
 {

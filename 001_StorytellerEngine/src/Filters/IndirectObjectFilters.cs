@@ -1,7 +1,6 @@
 using StorytellerEngine.Filters;
 using StorytellerEngine.GameEntities;
 using StorytellerEngine.GameEntities.Abilities;
-using StorytellerEngine.Languages.English;
 using StorytellerEngine.Parser.Dictionary;
 using System.Linq;
 

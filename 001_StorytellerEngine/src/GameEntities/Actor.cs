@@ -109,7 +109,7 @@ public class Actor : Container
 
     #region Room movement and location tracking
 
-    public virtual void EnterNewLocation(Room room, RoomDirections direction, bool force = false)
+    public virtual void EnterNewLocation(Room room, RoomDirections direction = RoomDirections.None, bool force = false)
     {
         // Entering the room the actor is already in does nothing, so the room sees no leave and
         // enter pair.
@@ -121,7 +121,7 @@ public class Actor : Container
         room.ActorEnters(this, direction);
     }
 
-    public virtual void LeaveCurrentLocation(RoomDirections exitDirection)
+    public virtual void LeaveCurrentLocation(RoomDirections exitDirection = RoomDirections.None)
     {
         if (Location != null)
         {

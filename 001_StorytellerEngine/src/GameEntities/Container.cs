@@ -235,6 +235,13 @@ namespace StorytellerEngine.GameEntities
         {
             AddContent(item, null, removeFromPreviousLocation);
         }
+
+        /// <summary>
+        /// The game's form AddContent(item, add: true): add takes the item from its previous holder.
+        /// </summary>
+        public void AddContent(Item item, bool add, ItemState? containedLocation = null) => AddContent(item, containedLocation, add);
+
+        public void AddContainedItem(Item item) => AddContent(item);
         
         public virtual void RemoveContent(Item item)
         {

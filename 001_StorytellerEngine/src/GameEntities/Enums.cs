@@ -7,6 +7,12 @@ public enum ActorState
     Normal,
     Sleeping,
     Dead,
+
+    /// <summary>
+    /// The game's names for Sleeping and Normal.
+    /// </summary>
+    Sleeping1 = Sleeping,
+    Awake = Normal,
 }
 
 public enum DialDirection
@@ -97,6 +103,35 @@ public enum ItemFlags : long
     Large = 0x80000000000,
     Huge = 0x100000000000,
     Gigantic = 0x200000000000,
+
+    /// <summary>
+    /// Other names for the flags above: the same bits, so they act as those flags.
+    /// </summary>
+    TransparentContainer = Transparent,
+    OpenOrClosedContainer = Closable,
+    CanOpen = Closable,
+    Openable = Closable,
+    CanBeDark = Dark,
+    Immovable = Fixed,
+    /// <summary>
+    /// Things can be put on top of it.
+    /// </summary>
+    Surface = AllowOnContainer,
+
+    /// <summary>
+    /// Flags with no engine behaviour; only the classes that set or clear them give them meaning.
+    /// </summary>
+    StaticIn = 0x400000000000,
+    NotDetailed = 0x800000000000,
+    Moveable = 0x1000000000000,
+    Enterable = 0x2000000000000,
+    Hidden = 0x4000000000000,
+    IsPlural = 0x8000000000000,
+    IsPreposition = 0x10000000000000,
+    Portable = 0x20000000000000,
+    InventoryBody = 0x40000000000000,
+    IsCarryingContainer = 0x80000000000000,
+    IsFurnitureContainer = 0x100000000000000,
 }
 
 /// <summary>
@@ -127,4 +162,9 @@ public enum ItemState
     Found = 0x20000000,
     Examined = 0x40000000,
 
+    /// <summary>
+    /// The game's names for LightsOn and, on a portal, Closed: a blocked portal cannot be entered.
+    /// </summary>
+    Lit = LightsOn,
+    Blocked = Closed,
 }

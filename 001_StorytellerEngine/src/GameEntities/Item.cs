@@ -51,6 +51,15 @@ public class Item
     }
 
     /// <summary>
+    /// Adds the flags and returns the item, so a new item can be set up in one expression.
+    /// </summary>
+    public Item WithFlags(ItemFlags flags)
+    {
+        Flags |= flags;
+        return this;
+    }
+
+    /// <summary>
     /// Returns true if the current item has a certain ItemState.
     /// </summary>
     /// <param name="state">The state to check for.</param>

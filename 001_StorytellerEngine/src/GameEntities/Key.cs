@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using StorytellerEngine.GameEntities.Core;
 using StorytellerEngine.GameLibrary;
 using StorytellerEngine.Parser;
 

@@ -1,3 +1,4 @@
+using StorytellerEngine.Events;
 using StorytellerEngine.GameEntities.Abilities;
 using StorytellerEngine.GameLibrary;
 using StorytellerEngine.Parser;
@@ -261,7 +262,7 @@ public class PlayerActor : Actor
 		}
 	}
 
-	public override void EnterNewLocation(Room room, RoomDirections direction, bool force = false)
+	public override void EnterNewLocation(Room room, RoomDirections direction = RoomDirections.None, bool force = false)
 	{
 		base.EnterNewLocation(room, direction);
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using StorytellerEngine.Events;
 using StorytellerEngine.GameLibrary;
 using StorytellerEngine.Utils;
 

@@ -41,6 +41,8 @@ public class WanderingActor : Actor
     #endregion
 
     #region Methods
+    private const string Wandering = nameof(Wandering);
+
     public void StartWandering()
     {
         // Registers the Wandering daemon with a value of 3; each time it fires, OnEvent moves the

@@ -98,9 +98,9 @@ namespace StorytellerEngine.Parser
             AddGrammarRule(Dictionary.Verbs.Save);
             AddGrammarRule(Dictionary.Verbs.Save, EnglishGrammarTokenType.AnyWord);
 
-            // Verbs registered without an empty rule, such as restart, quit, score and inventory,
-            // fail when typed alone, since ReturnSingleVerbSentence only accepts verbs that have
-            // an empty rule.
+            // Verbs registered without any rule, such as restart, quit, score and inventory, are
+            // accepted when typed alone: HasEmptyRule treats a verb with no rules like one with an
+            // empty rule.
             Dictionary.Verbs.Restart = context.Dictionary.RegisterVerb("restart");
 
             Dictionary.Verbs.About = context.Dictionary.RegisterVerb("about");
@@ -947,8 +947,8 @@ namespace StorytellerEngine.Parser
                 }
                 else
                 {
-                    // Any reading type without a branch here, for example a matched number, throws
-                    // rather than being dropped silently.
+                    // Any reading type without a branch here throws rather than being dropped
+                    // silently; a matched number arrives as AnyWord.
                     throw new System.NotSupportedException();
                 }
             }
@@ -957,8 +957,8 @@ namespace StorytellerEngine.Parser
         }
 
         /// <summary>
-        /// A verb typed alone succeeds only if one of its rules has no tokens; otherwise the bare
-        /// verb fails.
+        /// A verb typed alone succeeds if it has no rules or one of its rules has no tokens;
+        /// otherwise the bare verb fails.
         /// </summary>
         private ParserResult ReturnSingleVerbSentence(Word theverb)
         {

@@ -52,4 +52,9 @@ public enum WordType
     Postposition = 30,
     HelperWord = 50,
     HelpTopic = 100,
+
+    /// <summary>
+    /// A word taken by an AnyWord or AnyNumber token; same value as EnglishGrammarTokenType.AnyWord.
+    /// </summary>
+    AnyWord = 999,
 }

@@ -10,6 +10,11 @@ public enum EngineState
     /// Ended is 100, so it stays apart from the running and terminated states.
     /// </summary>
     Ended = 100,
+    /// <summary>
+    /// The engine no longer runs: the same value as Terminated, so input after "quit" is ignored
+    /// (Engine.IsEngineRunning), while Ended still waits for ENTER.
+    /// </summary>
+    None = Terminated,
 }
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using LazyWizardGuide.Game.DynamicNarrative;
 using LazyWizardGuide.Game.Locations.Groundfloor.Actors;
 using LazyWizardGuide.Game.Locations.Yard.Actors;
 using StorytellerEngine.GameEntities;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using LazyWizardGuide.Game.DynamicNarrative;
 using LazyWizardGuide.Game.Locations.Groundfloor;
 using LazyWizardGuide.Game.Locations.Groundfloor.Actors;
 using StorytellerEngine.GameEntities;
@@ -64,9 +63,9 @@ public class UnlockSpell : Spell
         // ExplainWhyCannotCastOn.
         if (indirectObject is Container unlockable)
         {
-            // Both the locked flag and the closed state are needed; an open locked container
+            // Both the Locked and the Closed state are needed; an open locked container
             // counts as not needing unlocking.
-            if (unlockable.HasFlag(ItemFlags.Locked) && unlockable.HasState(ItemState.Closed))
+            if (unlockable.HasState(ItemState.Locked) && unlockable.HasState(ItemState.Closed))
             {
                 // The main entrance always refuses, before any berry is used, so trying it costs
                 // nothing.
@@ -114,8 +113,8 @@ public class UnlockSpell : Spell
                     ConsumeSpellComponent(redBerry);
                 }
                 Say($"{unlockable.TheDesc.Capitalize()} shines in blue for a second, then you hear a loud click from the lock.");
-                // Only the closed state is cleared; the locked flag stays, so this check would
-                // still fail after closing again.
+                // Only the closed state is cleared; the Locked state stays, so it is locked again
+                // once closed.
                 unlockable.UnsetState(ItemState.Closed);
                 // Resets the escape-room hint chain to its first stage after any successful
                 // unlock.

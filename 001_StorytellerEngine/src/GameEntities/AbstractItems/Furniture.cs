@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Serialization;
 using StorytellerEngine.GameLibrary;
-using StorytellerEngine.Pronouns;
 
 namespace StorytellerEngine.GameEntities.AbstractItems;
 

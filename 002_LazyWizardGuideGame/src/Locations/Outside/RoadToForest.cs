@@ -1,4 +1,3 @@
-using LazyWizardGuide.Game.Locations.Hero.Items;
 using StorytellerEngine.GameEntities;
 
 namespace LazyWizardGuide.Game.Locations.Outside;

@@ -1,4 +1,3 @@
-using StorytellerEngine.Executors;
 using StorytellerEngine.GameEntities;
 
 namespace LazyWizardGuide.Game.Locations.Secondfloor;

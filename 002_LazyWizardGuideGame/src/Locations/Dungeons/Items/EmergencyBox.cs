@@ -9,7 +9,8 @@ namespace LazyWizardGuide.Game.Locations.Dungeons.Items
         {
             // The flags mark it openable and lockable, but every such verb below is overridden to
             // report it welded.
-            Flags = base.Flags | ItemFlags.Closed | ItemFlags.Transparent | ItemFlags.Openable | ItemFlags.Lockable | ItemFlags.Enterable;
+            Flags = base.Flags | ItemFlags.Transparent | ItemFlags.Openable | ItemFlags.Lockable | ItemFlags.Enterable;
+            SetState(ItemState.Closed);
         }
 
         protected override bool OnForce()

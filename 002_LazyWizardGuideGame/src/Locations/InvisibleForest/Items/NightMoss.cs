@@ -1,15 +1,11 @@
 using StorytellerEngine.GameEntities;
 using StorytellerEngine.Utils;
-using LazyWizardGuide.Game.Actors;
 using LazyWizardGuide.Game.Locations.Dungeons.Items;
-using LazyWizardGuide.Game.Locations.Dungeons.Rooms;
 using LazyWizardGuide.Game.Locations.Groundfloor.Actors;
 using LazyWizardGuide.Game.Locations.Groundfloor.Items;
 using LazyWizardGuide.Game.Locations.Secondfloor.Items;
 using LazyWizardGuide.Game.Locations.Yard.Items;
-using LazyWizardGuide.Game.Locations.Yard.Rooms;
 using LazyWizardGuide.Game.Spells;
-using LazyWizardGuide.Game.StoryEvents;
 
 namespace LazyWizardGuide.Game.Locations.InvisibleForest.Items;
 

@@ -1,6 +1,5 @@
 using LazyWizardGuide.Game.Locations.Secondfloor.Items;
 using StorytellerEngine.GameEntities;
-using StorytellerEngine.GameLibrary.Atoms;
 using StorytellerEngine.Utils;
 
 namespace LazyWizardGuide.Game.Locations.Secondfloor.Actors;

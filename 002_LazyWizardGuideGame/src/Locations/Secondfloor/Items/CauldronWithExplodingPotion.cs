@@ -1,7 +1,6 @@
 using LazyWizardGuide.Game.Locations.Groundfloor.Actors;
 using LazyWizardGuide.Game.Locations.Yard.Items;
 using StorytellerEngine.GameEntities;
-using StorytellerEngine.GameLibrary.Atoms;
 using StorytellerEngine.Utils;
 
 namespace LazyWizardGuide.Game.Locations.Secondfloor.Items;

@@ -1,6 +1,5 @@
 using LazyWizardGuide.Game.Locations.Groundfloor.Actors;
 using StorytellerEngine.GameEntities;
-using StorytellerEngine.GameLibrary.Atoms;
 
 namespace LazyWizardGuide.Game.Locations.Secondfloor.Items; 
 

@@ -1,5 +1,4 @@
 using StorytellerEngine.GameEntities;
-using StorytellerEngine.GameLibrary.Atoms;
 using LazyWizardGuide.Game.Locations.Yard.Items;
 using LazyWizardGuide.Game.Locations.Outside.Items;
 

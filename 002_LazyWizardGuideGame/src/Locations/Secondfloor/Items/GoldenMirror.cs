@@ -1,6 +1,4 @@
-using LazyWizardGuide.Game.Locations.Hero.Actors;
 using StorytellerEngine.GameEntities;
-using StorytellerEngine.GameLibrary.Atoms;
 
 namespace LazyWizardGuide.Game.Locations.Secondfloor.Items; 
 

@@ -1,5 +1,4 @@
 using StorytellerEngine.GameEntities;
-using StorytellerEngine.GameLibrary.Atoms;
 using StorytellerEngine.Utils;
 
 namespace LazyWizardGuide.Game.Locations.Secondfloor.Items;

@@ -1,5 +1,4 @@
 using StorytellerEngine.GameEntities;
-using StorytellerEngine.GameLibrary.Atoms;
 
 namespace LazyWizardGuide.Game.Locations.Secondfloor.Items;
 

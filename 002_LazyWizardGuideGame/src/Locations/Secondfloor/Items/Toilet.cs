@@ -1,6 +1,5 @@
 using StorytellerEngine.GameEntities;
 using StorytellerEngine.GameEntities.CommonItems;
-using StorytellerEngine.GameLibrary.Atoms;
 
 namespace LazyWizardGuide.Game.Locations.Secondfloor.Items; 
 

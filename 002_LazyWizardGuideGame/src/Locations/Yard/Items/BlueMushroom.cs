@@ -1,4 +1,3 @@
-using LazyWizardGuide.Game.Locations.Secondfloor.Story;
 using LazyWizardGuide.Game.Spells;
 using StorytellerEngine.GameEntities;
 using StorytellerEngine.GameEntities.Abilities;

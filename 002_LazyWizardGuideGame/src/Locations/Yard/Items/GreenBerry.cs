@@ -1,6 +1,4 @@
-using LazyWizardGuide.Game.DynamicNarrative;
 using LazyWizardGuide.Game.Spells;
-using LazyWizardGuide.Game.Spells.Elements;
 using StorytellerEngine.GameEntities;
 using StorytellerEngine.GameEntities.Abilities;
 using StorytellerEngine.GameLibrary.DSL;

@@ -1,7 +1,5 @@
-using LazyWizardGuide.Game.DynamicNarrative;
 using StorytellerEngine.GameEntities;
 using StorytellerEngine.GameEntities.Abilities;
-using StorytellerEngine.GameEntities.Events;
 using StorytellerEngine.GameLibrary.DSL;
 
 namespace LazyWizardGuide.Game.Locations.Yard.Items;

@@ -1,5 +1,4 @@
 using StorytellerEngine;
-using StorytellerEngine.Executors;
 using StorytellerEngine.GameEntities;
 using StorytellerEngine.Utils;
 using LazyWizardGuide.Game.Locations.Secondfloor.Items;

@@ -1,0 +1,10 @@
+namespace StorytellerEngine.Library;
+
+public static class EnumerableExtensions
+{
+    public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+    {
+        foreach (var item in source)
+            action(item);
+    }
+}

@@ -1,0 +1,93 @@
+namespace StorytellerEngine.Parser.Dictionary
+{
+    /// <summary>
+    /// Verb ids; an alias shares its verb's id. Assigned in EnglishCommandParser.Initialize.
+    /// </summary>
+    public static class Verbs
+    {
+        public static int Quit;
+        public static int Help;
+        public static int Load;
+        public static int Save;
+        public static int Restart;
+        public static int About;
+        public static int Score;
+        public static int Achievements;
+        public static int Set;
+        public static int Reset;
+        public static int Superbrief;
+        public static int Verbose;
+        public static int Brief;
+        public static int Again;
+        public static int Wait;
+        public static int North;
+        public static int Northeast;
+        public static int East;
+        public static int Southeast;
+        public static int South;
+        public static int Southwest;
+        public static int West;
+        public static int Northwest;
+        public static int Up;
+        public static int Down;
+        public static int In;
+        public static int Out;
+        public static int Exits;
+        public static int Go;
+        public static int Look;
+        public static int Examine;
+        public static int Inventory;
+        public static int Take;
+        public static int Drop;
+        public static int Pick;
+        public static int Put;
+        public static int Give;
+        public static int Wear;
+        public static int Dig;
+        public static int Force;
+        public static int Talk;
+        public static int Yell;
+        public static int Whisper;
+        public static int Open;
+        public static int Close;
+        public static int Lock;
+        public static int Unlock;
+        public static int Pull;
+        public static int Push;
+        public static int Use;
+        public static int Read;
+        public static int Fill;
+        public static int Kick;
+        public static int Break;
+        public static int Grind;
+        public static int Mix;
+        public static int Replace;
+        public static int Fix;
+        public static int Pour;
+        public static int Lubricate;
+        public static int Clean;
+        public static int Search;
+        public static int Hide;
+        public static int Sit;
+        public static int Stand;
+        public static int Lie;
+        public static int Hit;
+        public static int Drink;
+        public static int Eat;
+        public static int Steal;
+        public static int Touch;
+        public static int Pet;
+        public static int Tie;
+        public static int Untie;
+        public static int Cut;
+        public static int Climb;
+        public static int Wake;
+        public static int Shake;
+        public static int Cast;
+        public static int Brew;
+        public static int Spells;
+        public static int Turn;
+        public static int Flip;
+        public static int Enter;
+    }
+}

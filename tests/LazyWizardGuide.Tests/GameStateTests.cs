@@ -1,0 +1,183 @@
+using System.Text;
+using LazyWizardGuide.Game.Locations.Groundfloor.Items;
+using LazyWizardGuide.Game.Locations.Outside.Items;
+using LazyWizardGuide.Game.Locations.Secondfloor.Items;
+using LazyWizardGuide.Game.Locations.Yard.Actors;
+using Newtonsoft.Json;
+using StorytellerEngine.GameEntities;
+using Xunit;
+
+namespace LazyWizardGuide.Tests;
+
+public class GameStateTests
+{
+    /// <summary>Records the events fired on it.</summary>
+    private class Probe : Item
+    {
+        public Probe() : base("TestProbe") { }
+        public List<string> Fired { get; } = new();
+        protected override void OnEvent(string name) => Fired.Add(name);
+    }
+
+    private static void Turns(TestHost host, int count)
+    {
+        for (var i = 0; i < count; i++)
+        {
+            host.State.CurrentTurn++;
+            host.Engine.Update();
+        }
+    }
+
+    [Fact]
+    public void SaveAndRestoreBringBackItemsDoorsFlagsAndScore()
+    {
+        var host = new TestHost();
+        var s = host.State;
+        s.Player.AddContent(s.Find<Honey>());
+        s.Find<Door>("YardDoor").UnsetState(ItemState.Closed);
+        s.SetGameFlag("TestFlag");
+        s.Once("TestOnce", () => { });
+        s.AddScore(7);
+        host.Engine.SaveGame("roundtrip", force: true);
+
+        host.Engine.ResetGame();
+        Assert.NotSame(s.Player, host.State.Find<Honey>().Container);
+        host.Engine.RestoreSavedGame("roundtrip", invokedAsCommand: true);
+
+        s = host.State;
+        Assert.Same(s.Player, s.Find<Honey>().Container);
+        Assert.False(s.Find<Door>("YardDoor").HasState(ItemState.Closed));
+        Assert.True(s.HasGameFlag("TestFlag"));
+        Assert.True(s.HasOccured("TestOnce"));
+        Assert.Equal(7, s.CurrentScore);
+        Assert.Equal(s.Context.Game.Info.StartroomName, s.Player.Location.InternalId);
+    }
+
+    [Fact]
+    public void SaveFromAnotherVersionIsRefused()
+    {
+        var host = new TestHost();
+        var s = host.State;
+        var data = s.Save();
+        data.SaveGameVersion = "OLD";
+        host.Engine.Storage.SaveFile("old.sav", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data)));
+        s.SetGameFlag("Unsaved");
+
+        host.Engine.RestoreSavedGame("old", invokedAsCommand: true);
+
+        Assert.Same(s, host.State);
+        Assert.True(s.HasGameFlag("Unsaved"));
+    }
+
+    [Fact]
+    public void TriggerFiresOnceAfterItsTurnsAndDaemonRepeats()
+    {
+        var host = new TestHost();
+        var probe = new Probe();
+        host.State.SetTrigger(probe, "Trigger", 3);
+        host.State.SetDaemon(probe, "Daemon", 2);
+
+        Turns(host, 2);
+        Assert.Equal(new[] { "Daemon" }, probe.Fired);
+        Turns(host, 1);
+        Assert.Equal(new[] { "Daemon", "Trigger" }, probe.Fired);
+        Turns(host, 1);
+        Assert.Equal(new[] { "Daemon", "Trigger", "Daemon" }, probe.Fired);
+
+        host.State.KillDaemon(probe, "Daemon");
+        Turns(host, 4);
+        Assert.Equal(3, probe.Fired.Count);
+    }
+
+    [Fact]
+    public void OnceRunsTheActionOnlyTheFirstTime()
+    {
+        var s = new TestHost().State;
+        var first = 0;
+        var later = 0;
+
+        Assert.False(s.HasOccured("Key"));
+        s.Once("Key", () => first++, () => later++);
+        s.Once("Key", () => first++, () => later++);
+
+        Assert.True(s.HasOccured("Key"));
+        Assert.Equal((1, 1), (first, later));
+    }
+
+    [Fact]
+    public void MultiPartAchievementCountsDistinctPartsAndIsKept()
+    {
+        var host = new TestHost();
+        host.State.Achieve("OUTOFSCHOOL", "ROPE");
+        host.State.Achieve("OUTOFSCHOOL", "ROPE");
+        host.State.Achieve("OUTOFSCHOOL", "RUNES");
+
+        var achievement = host.State.Achievements.Single(a => a.InternalId == "OUTOFSCHOOL");
+        Assert.True(achievement.IsAchieved);
+        Assert.Equal(2, achievement.AchievedCounter);
+
+        host.Engine.ResetGame();
+        Assert.Equal(2, host.State.Achievements.Single(a => a.InternalId == "OUTOFSCHOOL").AchievedCounter);
+    }
+
+    [Fact]
+    public void SwapItemsPutsTheNewOneInTheOldPlace()
+    {
+        var s = new TestHost().State;
+        var table = s.Find<Container>("KitchenTableOne");
+        var honey = s.Find<Honey>();
+        var letter = s.Find<Letter>();
+        honey.Container?.RemoveContent(honey);
+        table.AddContent(honey, ItemState.IsUnder);
+
+        s.SwapItems(honey, letter);
+
+        Assert.Null(honey.Container);
+        Assert.Same(table, letter.Container);
+        Assert.True(letter.HasState(ItemState.IsUnder));
+
+        var cat = s.Find<Cat>();
+        var room = cat.Location;
+        var troll = s.Find<Troll>();
+        s.SwapItems(cat, troll);
+
+        Assert.Same(room, troll.Location);
+        Assert.True(room.Contains(troll));
+        Assert.Null(cat.Location);
+        Assert.False(room.Contains(cat));
+    }
+
+    [Fact]
+    public void FindWithoutIdPrefersTheExactClass()
+    {
+        var s = new TestHost().State;
+        Assert.IsType<Cauldron>(s.Find<Cauldron>());
+        Assert.IsType<CauldronWithExplodingPotion>(s.Find<CauldronWithExplodingPotion>());
+        Assert.Null(s.Find<Item>("NoSuchId"));
+    }
+
+    [Fact]
+    public void InvertDirectionAndDirectionNames()
+    {
+        var s = new TestHost(start: false).State;
+        var pairs = new[]
+        {
+            (RoomDirections.North, RoomDirections.South), (RoomDirections.NorthEast, RoomDirections.SouthWest),
+            (RoomDirections.East, RoomDirections.West), (RoomDirections.SouthEast, RoomDirections.NorthWest),
+            (RoomDirections.Up, RoomDirections.Down), (RoomDirections.In, RoomDirections.Out),
+            (RoomDirections.None, RoomDirections.None),
+        };
+        foreach (var (a, b) in pairs)
+        {
+            Assert.Equal(b, s.InvertDirection(a));
+            Assert.Equal(a, s.InvertDirection(b));
+        }
+
+        // The game's aliases are the same directions and still print the full names.
+        Assert.Equal(RoomDirections.Out, RoomDirections.O);
+        Assert.Equal("out", RoomDirections.O.ToString().ToLower());
+        Assert.Equal("up", RoomDirections.U.ToString().ToLower());
+        Assert.Equal("northeast", RoomDirections.Northeast.ToString().ToLower());
+        Assert.Equal("northwest", RoomDirections.Northwest.ToString().ToLower());
+    }
+}

@@ -1,0 +1,33 @@
+using StorytellerEngine.Services;
+using Xunit;
+
+namespace LazyWizardGuide.Tests;
+
+/// <summary>
+/// Plays the game through the engine joined as Program joins it.
+/// </summary>
+public class GameTests
+{
+    private static bool Achieved(TestHost host, string id) =>
+        host.State.Achievements.Single(a => a.InternalId == id).IsAchieved;
+
+    [Fact]
+    public void StartsInTheExamRoomAndQuits()
+    {
+        var host = new TestHost();
+        Assert.Equal("ExamRoom", host.State.Player.Location.InternalId);
+
+        var output = host.Play("help", "score", "quit", "yes");
+        Assert.Contains("Help", output);
+        Assert.Contains("Bye!", output);
+        Assert.Equal(EngineState.Terminated, host.LastState);
+    }
+
+    [Fact]
+    public void WalkthroughFinishesTheGame()
+    {
+        var host = new TestHost();
+        host.Play(TestHost.Script("walkthrough.txt"));
+        Assert.True(Achieved(host, "ACT1"));
+    }
+}
