@@ -110,7 +110,7 @@ namespace LazyWizardGuide.Game
             state.RemoveItem(ghost);
             // The empty Say calls print blank lines to separate the paragraphs of output.
             Say("");
-            state.Find<Door>("YardDoor").UnsetState(ItemState.Closed);
+            state.Find<Door>("YardDoor").UnsetState(ItemState.Closed | ItemState.Locked);
             var mrordnung = state.Find<MrOrdNung>();
             mrordnung.SayAsActor(
                 "Oh, well, thank you very much. You may now proceed upstairs. I'll go and unlock the yard now.");

@@ -113,9 +113,8 @@ public class UnlockSpell : Spell
                     ConsumeSpellComponent(redBerry);
                 }
                 Say($"{unlockable.TheDesc.Capitalize()} shines in blue for a second, then you hear a loud click from the lock.");
-                // Only the closed state is cleared; the Locked state stays, so it is locked again
-                // once closed.
-                unlockable.UnsetState(ItemState.Closed);
+                // Both states are cleared, so closing it again does not lock it.
+                unlockable.UnsetState(ItemState.Closed | ItemState.Locked);
                 // Resets the escape-room hint chain to its first stage after any successful
                 // unlock.
                 GameState.SetGameFlag("Hint_GetOutOfRoom");
