@@ -29,5 +29,17 @@ public class GameTests
         var host = new TestHost();
         host.Play(TestHost.Script("walkthrough.txt"));
         Assert.True(Achieved(host, "ACT1"));
+        Assert.True(Achieved(host, "ACT2"));
+    }
+
+    [Fact]
+    public void RopeAndWindowLeadOutOfTheSchool()
+    {
+        var walkthrough = TestHost.Script("walkthrough.txt");
+        var host = new TestHost();
+        host.Play(walkthrough.Take(Array.IndexOf(walkthrough, "cast find on small rock") + 1).ToArray());
+        host.Play(TestHost.Script("rope-escape.txt"));
+        Assert.Equal("SideOfSchool", host.State.Player.Location.InternalId);
+        Assert.True(host.State.HasGameFlag("Exit_Completed"));
     }
 }

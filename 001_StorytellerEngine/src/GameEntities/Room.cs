@@ -292,7 +292,7 @@ namespace StorytellerEngine.GameEntities
 			else if(items.Length > 1)
 			{
 				var andText = string.Join(", ", items.Take(items.Length - 1).Select(a => a.ADesc));
-				GameContext.Instance.Engine.Say($"You see a {andText} and {items[items.Length-1].ADesc} here.");
+				GameContext.Instance.Engine.Say($"You see {andText} and {items[items.Length-1].ADesc} here.");
 			}
 		}
 		
