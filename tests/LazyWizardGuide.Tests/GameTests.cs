@@ -30,6 +30,23 @@ public class GameTests
         host.Play(TestHost.Script("walkthrough.txt"));
         Assert.True(Achieved(host, "ACT1"));
         Assert.True(Achieved(host, "ACT2"));
+        Assert.True(Achieved(host, "WIZARD"));
+        Assert.Equal(EngineState.Ended, host.Engine.State);
+
+        host.Engine.ProcessInput("");
+        Assert.Equal(EngineState.Terminated, host.LastState);
+    }
+
+    [Fact]
+    public void TheJinnRescuesThePlayerFromTheVampire()
+    {
+        var walkthrough = TestHost.Script("walkthrough.txt");
+        var host = new TestHost();
+        host.Play(walkthrough.TakeWhile(line => !line.StartsWith("# rescue.txt")).ToArray());
+        var output = host.Play(TestHost.Script("rescue.txt"));
+        Assert.Contains("You die", output);
+        Assert.False(host.State.HasGameFlag("Event_Vampire"));
+        Assert.True(host.State.DoesPlayerHave<LazyWizardGuide.Game.Locations.InvisibleForest.Items.NightMoss>());
     }
 
     [Fact]

@@ -15,7 +15,7 @@ namespace LazyWizardGuide.Game.Spells
             this.ShortDescription = "see invisibility potion recipe";
             this.LongDescription = 
                 "The {green}see invisibility potion{} is a colorless and odorless potion. When drank, the user will be able to " +
-                "see anything that is normally invisibile. You will need {yellow}vinegar{} and a" +
+                "see anything that is normally invisibile. You will need {yellow}vinegar{} and a " +
                 "{yellow}mirror{} to brew this potion.";
         }
 

@@ -43,7 +43,7 @@ public class Troll : Actor
         {
             case "EatPlayer":
                 {
-                    Say($"{TheDesc!.Capitalize()} finally seems to make up its mind. {ItOrThem!} jumps on you, grabs you and snaps your back into two, before proceeding to feed on you. You die.");
+                    Say($"{TheDesc!.Capitalize()} finally seems to make up its mind. {ItOrThem!.Capitalize()} jumps on you, grabs you and snaps your back into two, before proceeding to feed on you. You die.");
                     EatPlayer();
                 }
                 break;
@@ -54,7 +54,7 @@ public class Troll : Actor
                     var cat = GameState!.Find<Cat>();
                     GameState!.SwapItems(this, cat);
                     if (GameState.Player!.Location == cat!.Location)
-                        Say($"With a puff of smoke {TheDesc!} turns back into {cat!.ADesc}");
+                        Say($"With a puff of smoke {TheDesc!} turns back into {cat!.ADesc}.");
                 }
                 break;
             default:
