@@ -823,9 +823,12 @@ namespace StorytellerEngine.Parser
             for (int i = 0; i < matchedWords.Length; i++)
             {
                 WordRef words = matchedWords[i];
-                if (words.IsSingle && words.Word.Type == WordType.Verb)
+                // Only the first verb is the command's verb; a later one ("go north") falls through
+                // to VerbParameter.
+                if (words.IsSingle && words.Word.Type == WordType.Verb && returnvalue.Verb == ParserDictionary.InvalidWord)
                 {
                     returnvalue.Verb = words.Word.Id;
+                    continue;
                 }
                 else if (words.HasType(WordType.Noun) || words.HasType(WordType.Adjective))
                 {

@@ -135,15 +135,10 @@ namespace StorytellerEngine.Parser
                 case EnglishGrammarTokenType.AnyNumber:
                     // A number goes to ParsedCommand.Arg the same way as AnyWord.
                     return int.TryParse(word[0].WordBaseForm, out _) ? new Word() { Type = WordType.AnyWord, WordBaseForm = word[0].WordBaseForm } : null;
-                case EnglishGrammarTokenType.Verb:
-                    // A verb after the verb ("go north") is a parameter of the first one, so it is
-                    // given as a helper reading, which ParseMatchedWords puts into VerbParameter.
-                    Word verb = word.FirstOrDefault(r => r.Type == WordType.Verb && IsAllowed(r, allowedWords));
-                    return verb == null ? null : new Word() { Id = verb.Id, Type = WordType.HelperWord, WordBaseForm = verb.WordBaseForm };
                 case EnglishGrammarTokenType.Helper:
                     return word.FirstOrDefault(r => r.Type == WordType.HelperWord && IsAllowed(r, allowedWords));
                 default:
-                    // Preposition, Determiner, Postposition and HelpTopic have the WordType value.
+                    // Verb, Preposition, Determiner, Postposition and HelpTopic have the WordType value.
                     return word.FirstOrDefault(r => r.Type == (WordType)tokenType && IsAllowed(r, allowedWords));
             }
         }
