@@ -23,6 +23,7 @@ public class EngineTextParser
     private IndirectObjectFilters indirectObjectsFilters;
     internal Action YesAction;
     internal Action ReturnAction;
+    private string lastInput;
 
     private static readonly Item[] EmptyItems = new Item[0];
 
@@ -182,6 +183,18 @@ public class EngineTextParser
     private bool ParsePlayerInput(string input)
     {
         var result = Context.Parser.Parse(Context, input);
+
+        // "again" runs the last other command once more, as if it were typed again.
+        if (result.IsSuccess && result.Command.Verb == Verbs.Again)
+        {
+            if (lastInput != null)
+                return ParsePlayerInput(lastInput);
+
+            Say("There is nothing to repeat.");
+            return false;
+        }
+
+        lastInput = input;
 
         if (!result.IsSuccess || result.Command.Verb == ParserDictionary.InvalidWord)
         {

@@ -10,6 +10,7 @@ using StorytellerEngine.GameEntities;
 using StorytellerEngine.GameEntities.Abilities;
 using StorytellerEngine.GameLibrary;
 using StorytellerEngine.GameLibrary.DSL;
+using StorytellerEngine.Parser.Dictionary;
 using StorytellerEngine.Utils;
 
 namespace LazyWizardGuide.Game
@@ -55,6 +56,7 @@ namespace LazyWizardGuide.Game
         private void SetupPlayer(GameState game)
         {
             game.Player.ShortDescription = "Bartholomew";
+            game.Player.Words = new[] { new ItemWords(new[] { Nouns.Me, Nouns.Myself }, new int[0]) };
             game.Player.LongDescription =
                 "You are Bartholomew, an almost 18 year old student, learning to become a wizard. Short black hair, green eyes and an oval shaped face looks back at you from the mirror every morning. You are a bit lazy, but very clever and resourceful. You are hopeful you can pass this exam, because all of your ancestors have been witches or wizards as well.";
         }

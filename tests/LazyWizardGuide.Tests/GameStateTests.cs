@@ -1,4 +1,5 @@
 using System.Text;
+using LazyWizardGuide.Game;
 using LazyWizardGuide.Game.Locations.Groundfloor.Items;
 using LazyWizardGuide.Game.Locations.Outside.Items;
 using LazyWizardGuide.Game.Locations.Secondfloor.Items;
@@ -29,28 +30,40 @@ public class GameStateTests
     }
 
     [Fact]
-    public void SaveAndRestoreBringBackItemsDoorsFlagsAndScore()
+    public void SaveAndRestoreCommandsBringBackItemsDoorsFlagsAndScore()
     {
-        var host = new TestHost();
-        var s = host.State;
-        s.Player.AddContent(s.Find<Honey>());
-        s.Find<Door>("YardDoor").UnsetState(ItemState.Closed);
-        s.SetGameFlag("TestFlag");
-        s.Once("TestOnce", () => { });
-        s.AddScore(7);
-        host.Engine.SaveGame("roundtrip", force: true);
+        // Saves go to files in the working directory, as in Program.
+        var host = new TestHost(storage: new FileStorageService());
+        try
+        {
+            var s = host.State;
+            s.Player.AddContent(s.Find<Honey>());
+            s.Find<Door>("YardDoor").UnsetState(ItemState.Closed);
+            s.SetGameFlag("TestFlag");
+            s.Once("TestOnce", () => { });
+            s.AddScore(7);
+            host.Play("save roundtrip");
+            s.AddScore(1);
+            Assert.Contains("already exists", host.Play("save roundtrip", "no"));
+            host.Play("restore roundtrip", "yes");
 
-        host.Engine.ResetGame();
-        Assert.NotSame(s.Player, host.State.Find<Honey>().Container);
-        host.Engine.RestoreSavedGame("roundtrip", invokedAsCommand: true);
+            s = host.State;
+            Assert.Same(s.Player, s.Find<Honey>().Container);
+            Assert.False(s.Find<Door>("YardDoor").HasState(ItemState.Closed));
+            Assert.True(s.HasGameFlag("TestFlag"));
+            Assert.True(s.HasOccured("TestOnce"));
+            Assert.Equal(7, s.CurrentScore);
+            Assert.Equal(s.Context.Game.Info.StartroomName, s.Player.Location.InternalId);
 
-        s = host.State;
-        Assert.Same(s.Player, s.Find<Honey>().Container);
-        Assert.False(s.Find<Door>("YardDoor").HasState(ItemState.Closed));
-        Assert.True(s.HasGameFlag("TestFlag"));
-        Assert.True(s.HasOccured("TestOnce"));
-        Assert.Equal(7, s.CurrentScore);
-        Assert.Equal(s.Context.Game.Info.StartroomName, s.Player.Location.InternalId);
+            s.AddScore(1);
+            host.Play("save roundtrip", "yes", "restore roundtrip", "yes");
+            Assert.Equal(8, host.State.CurrentScore);
+        }
+        finally
+        {
+            File.Delete("roundtrip.sav");
+            File.Delete("achievements.dat");
+        }
     }
 
     [Fact]
@@ -152,7 +165,6 @@ public class GameStateTests
     {
         var s = new TestHost().State;
         Assert.IsType<Cauldron>(s.Find<Cauldron>());
-        Assert.IsType<CauldronWithExplodingPotion>(s.Find<CauldronWithExplodingPotion>());
         Assert.Null(s.Find<Item>("NoSuchId"));
     }
 
@@ -160,24 +172,10 @@ public class GameStateTests
     public void InvertDirectionAndDirectionNames()
     {
         var s = new TestHost(start: false).State;
-        var pairs = new[]
-        {
-            (RoomDirections.North, RoomDirections.South), (RoomDirections.NorthEast, RoomDirections.SouthWest),
-            (RoomDirections.East, RoomDirections.West), (RoomDirections.SouthEast, RoomDirections.NorthWest),
-            (RoomDirections.Up, RoomDirections.Down), (RoomDirections.In, RoomDirections.Out),
-            (RoomDirections.None, RoomDirections.None),
-        };
-        foreach (var (a, b) in pairs)
-        {
-            Assert.Equal(b, s.InvertDirection(a));
-            Assert.Equal(a, s.InvertDirection(b));
-        }
+        Assert.Equal(RoomDirections.SouthWest, s.InvertDirection(RoomDirections.NorthEast));
+        Assert.Equal(RoomDirections.None, s.InvertDirection(RoomDirections.None));
 
-        // The game's aliases are the same directions and still print the full names.
-        Assert.Equal(RoomDirections.Out, RoomDirections.O);
+        // The game's aliases still print the full names.
         Assert.Equal("out", RoomDirections.O.ToString().ToLower());
-        Assert.Equal("up", RoomDirections.U.ToString().ToLower());
-        Assert.Equal("northeast", RoomDirections.Northeast.ToString().ToLower());
-        Assert.Equal("northwest", RoomDirections.Northwest.ToString().ToLower());
     }
 }

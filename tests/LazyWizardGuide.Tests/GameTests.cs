@@ -8,6 +8,8 @@ namespace LazyWizardGuide.Tests;
 /// </summary>
 public class GameTests
 {
+    private static readonly string[] OutOfTheExamRoom = { "read book", "open cupboard", "take berry", "cast unlock on door", "east" };
+
     private static bool Achieved(TestHost host, string id) =>
         host.State.Achievements.Single(a => a.InternalId == id).IsAchieved;
 
@@ -19,8 +21,53 @@ public class GameTests
 
         var output = host.Play("help", "score", "quit", "yes");
         Assert.Contains("Help", output);
+        Assert.Contains("of {yellow}93{} points", output);
         Assert.Contains("Bye!", output);
         Assert.Equal(EngineState.Terminated, host.LastState);
+    }
+
+    [Fact]
+    public void CastingAnUnknownSpellOnSomeoneNamesThem()
+    {
+        var host = new TestHost();
+        Assert.Contains("mumble-jumble words, but nothing happens. No change to Professor Mirlena.", host.Play("cast zap on professor"));
+    }
+
+    [Fact]
+    public void AgainRepeatsTheLastCommand()
+    {
+        var host = new TestHost();
+        Assert.Contains("There is nothing to repeat.", host.Play("again"));
+        Assert.Equal(3, host.Play("look", "again", "g").Split("A bare stone room").Length - 1);
+    }
+
+    [Fact]
+    public void MeIsThePlayer()
+    {
+        var host = new TestHost();
+        Assert.Contains("You are Bartholomew,", host.Play("x me"));
+        Assert.Contains("Kicking yourself rarely achieves anything.", host.Play("kick myself"));
+    }
+
+    [Fact]
+    public void TheProfessorOrdersTeaAndGetsItFromTheKitchen()
+    {
+        var host = new TestHost();
+        host.Play("talk to mirlena", "1", "2", "2");
+        host.Play(OutOfTheExamRoom);
+        host.Play("south", "west", "south", "take teacup", "north", "east", "north", "west");
+        Assert.Contains("You are very kind, thank you!", host.Play("give teacup to mirlena"));
+        Assert.Equal("ExamTable", host.State.Find<LazyWizardGuide.Game.Locations.Groundfloor.Items.Honey>().Container.InternalId);
+    }
+
+    [Fact]
+    public void WhichDoYouMeanTakesTheAnswer()
+    {
+        var host = new TestHost();
+        host.Play("talk to mirlena", "1", "3");
+        host.Play(OutOfTheExamRoom);
+        Assert.Contains("Which do you mean, ", host.Play("east", "take book"));
+        Assert.Contains("not allowed to take any books", host.Play("intermediate"));
     }
 
     [Fact]

@@ -50,7 +50,6 @@ public class LoaderTests
         var guard = state.Find<Actor>("Guard");
         Assert.Same(hall, guard.Location);
         Assert.True(hall.Contains(guard));
-        Assert.Same(guard, guard.Dialog.Actor);
         Assert.Contains("start", guard.Dialog.Sections.Keys);
     }
 

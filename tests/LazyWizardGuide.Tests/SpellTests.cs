@@ -61,6 +61,9 @@ public class SpellTests
         Assert.Contains("is locked", host.Play("open oak door"));
         Assert.Contains("click from the lock", host.Play("cast unlock on oak door"));
         Assert.False(oak.HasState(ItemState.Closed));
+        // Unlocked for good: closing the door does not lock it again.
+        host.Play("close oak door", "open oak door");
+        Assert.False(oak.HasState(ItemState.Closed));
         host.Play("east");
         Assert.Equal("SpellYard", host.State.Player.Location.InternalId);
     }

@@ -2,6 +2,7 @@ using System;
 using StorytellerEngine.Parser;
 using StorytellerEngine.Utils;
 using StorytellerEngine.GameLibrary;
+using StorytellerEngine.Library;
 using Newtonsoft.Json;
 
 namespace StorytellerEngine.GameEntities

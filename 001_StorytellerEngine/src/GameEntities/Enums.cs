@@ -119,7 +119,7 @@ public enum ItemFlags : long
     Surface = AllowOnContainer,
 
     /// <summary>
-    /// Flags with no engine behaviour; only the classes that set or clear them give them meaning.
+    /// Flags with no behaviour: some classes set or clear them, but nothing reads them.
     /// </summary>
     StaticIn = 0x400000000000,
     NotDetailed = 0x800000000000,

@@ -943,6 +943,10 @@ namespace StorytellerEngine.Parser
                 else if (words.Word.Type == WordType.AnyWord)
                 {
                     returnvalue.Arg = words.Word.WordBaseForm;
+                    // A word before a preposition stands where the direct object would, so the
+                    // object after it is indirect ("cast zap on troll"); a number does not ("enter
+                    // 42 on keypad").
+                    wasPreposition = !int.TryParse(returnvalue.Arg, out _);
                 }
                 else if (words.Word.Type == WordType.Determiner)
                 {

@@ -10,7 +10,8 @@ using StorytellerEngine.Utils;
 namespace LazyWizardGuide.Game.Spells;
 
 /// <summary>
-/// Spell that clears the closed state of a locked container, usually by consuming a red berry.
+/// Spell that clears the closed and locked states of a locked container, usually by consuming a red
+/// berry.
 /// </summary>
 [Words("unlock, spell")]
 public class UnlockSpell : Spell
