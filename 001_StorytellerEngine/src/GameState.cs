@@ -226,7 +226,7 @@ public class GameState
 
     public void StopTrigger(Item item, string name)
     {
-        events.RemoveAll(e => e.Owner == item && e.Name == name && e.Type == GameEventType.Trigger);
+        RemoveEvent(item, name, GameEventType.Trigger);
     }
 
     /// <summary>
@@ -239,13 +239,18 @@ public class GameState
 
     public void KillDaemon(Item item, string name)
     {
-        events.RemoveAll(e => e.Owner == item && e.Name == name && e.Type == GameEventType.Daemon);
+        RemoveEvent(item, name, GameEventType.Daemon);
     }
 
     private void AddEvent(Item item, string name, GameEventType type, int turns)
     {
-        events.RemoveAll(e => e.Owner == item && e.Name == name && e.Type == type);
+        RemoveEvent(item, name, type);
         events.Add(new GameEvent { Owner = item, Name = name, Type = type, Counter = turns, LastFired = CurrentTurn });
+    }
+
+    private void RemoveEvent(Item item, string name, GameEventType type)
+    {
+        events.RemoveAll(e => e.Owner == item && e.Name == name && e.Type == type);
     }
 
     public void TriggerGlobalEvent(string name)
