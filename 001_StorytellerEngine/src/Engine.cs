@@ -313,9 +313,11 @@ might get restored."
                     this.Say(
                         "{cyan}Restoring an automatically saved game. If you want a new game instead, just execute the {yellow}restart{cyan} command.{}\n#\n#");
                     // A successful auto restore returns early and skips the intro and the start
-                    // location. RestoreSavedGame already shows its own prompt.
-                    this.RestoreSavedGame(AutoSaveGame, suppressOutput: true);
-                    return;
+                    // location. RestoreSavedGame already shows its own prompt. A refused one
+                    // starts a new game instead.
+                    if (this.RestoreSavedGame(AutoSaveGame, suppressOutput: true))
+                        return;
+                    failGracefully = true;
                 }
             }
             catch (Exception ex)
@@ -343,15 +345,16 @@ might get restored."
 
         /// <summary>
         /// invokedAsCommand skips the title banner and the prompt, since the command loop prints
-        /// those. suppressOutput hides only the "Restoring" line.
+        /// those. suppressOutput hides only the "Restoring" line. Returns false when the save is
+        /// missing or refused.
         /// </summary>
-        public void RestoreSavedGame(string savenameWithoutExtension, bool invokedAsCommand = false, bool suppressOutput = false)
+        public bool RestoreSavedGame(string savenameWithoutExtension, bool invokedAsCommand = false, bool suppressOutput = false)
         {
             var saveFilename = savenameWithoutExtension + ".sav";
             if (!Storage.Exists(saveFilename))
             {
                 Say("{red}Did not find save game with the name: " + savenameWithoutExtension + " - please check!{}");
-                return;
+                return false;
             }
 
             if (!invokedAsCommand)
@@ -370,22 +373,26 @@ might get restored."
             var data = LoadStringFromFile(saveFilename);
             GameStateData saveData = Newtonsoft.Json.JsonConvert.DeserializeObject<GameStateData>(data);
 
-            this.RestoreGameState(saveData);
+            if (!this.RestoreGameState(saveData))
+            {
+                return false;
+            }
 
             if (!invokedAsCommand)
             {
                 Screen.ShowPrompt();
             }
+            return true;
         }
 
-        private void RestoreGameState(GameStateData saveData)
+        private bool RestoreGameState(GameStateData saveData)
         {
             // A save without a version, or with a different one, is refused before ResetGame runs,
             // so the current game stays untouched.
             if (saveData.SaveGameVersion == null || saveData.SaveGameVersion != Context.Game.Info.SaveGameVersion)
             {
                 Say("{red}Could not restore save game - it was saved with an incompatible version of the game{}.");
-                return;
+                return false;
             }
 
             this.ResetGame();
@@ -393,6 +400,7 @@ might get restored."
             // The player is placed again by id after the restore, so the location is entered
             // through the normal path.
             Context.GameState.PutPlayerInLocation(Context.GameState.Player.Location.InternalId);
+            return true;
         }
 
         internal void MakeAutoSave()
@@ -426,9 +434,7 @@ might get restored."
                 }
             }
 
-            // This check goes to File directly instead of Storage, so it looks at the working
-            // directory.
-            if (!force && File.Exists(saveFilename))
+            if (!force && Storage.Exists(saveFilename))
             {
                 Say("The save file {green}'" + savename + "'{} already exists, overwrite (yes/no)?");
                 this.Parser.WaitForYesNo(() => saveGame(savename));
@@ -441,9 +447,10 @@ might get restored."
         public static bool IsValidSaveName(string n)
         {
             // The name must begin and end with a word character and may hold single spaces between
-            // words. For example "my save" matches, while "a" (one character) and "a  b" (two
-            // spaces) do not.
-            return Regex.IsMatch(n, @"^\w(?:\w+\s?)*\w$");
+            // words, the first word at least two characters long. For example "my save" matches,
+            // while "a" (one character) and "a  b" (two spaces) do not. Each space starts a new
+            // word, so a long invalid name is refused at once.
+            return Regex.IsMatch(n, @"^\w\w+(?:\s\w+)*$");
         }
 
         public bool IsSavedGame(string n)

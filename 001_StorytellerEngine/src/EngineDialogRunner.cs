@@ -29,7 +29,7 @@ namespace StorytellerEngine
         /// <summary>
         /// Options are numbered from 1 in the order they are met, and the numbers are rebuilt on
         /// every call. If or IfNot skip the section when the test fails. Goto jumps without
-        /// advancing. The loop ends when NextInstruction reports no further instruction.
+        /// advancing. The loop ends at an exit or when NextInstruction reports no further instruction.
         /// </summary>
         internal void RunOnce()
         {
@@ -122,7 +122,7 @@ namespace StorytellerEngine
                         {
                             HasExited = true;
                         }
-                        break;
+                        return;
                 }
 
                 if (!dialog.NextInstruction())

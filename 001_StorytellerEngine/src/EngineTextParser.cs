@@ -167,7 +167,8 @@ public class EngineTextParser
         }
         else
         {
-            if (ParsePlayerInput(input))
+            // A new command that started a dialog or asked a question keeps its mode.
+            if (ParsePlayerInput(input) && ParseMode is EngineParseMode.MultiTargetObject or EngineParseMode.MultiTargetIndirectObject)
                 SetNormalParseMode();
         }
     }
@@ -577,13 +578,12 @@ public class EngineTextParser
     private void ParseYesNo(string input)
     {
         // Any answer other than these four lowercase forms counts as no. Either way the mode goes
-        // back to Normal afterwards.
+        // back to Normal first, so a callback that asks again or starts a dialog keeps its mode.
+        ParseMode = EngineParseMode.Normal;
         if (new string[] {"yes", "ye", "yeah", "y"}.Contains(input.Trim().ToLower()))
             YesAction();
         else
             engine.Say("As you wish.");
-
-        ParseMode = EngineParseMode.Normal;
     }
 
     #endregion

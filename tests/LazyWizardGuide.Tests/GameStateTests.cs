@@ -30,56 +30,58 @@ public class GameStateTests
     }
 
     [Fact]
-    public void SaveAndRestoreCommandsBringBackItemsDoorsFlagsAndScore()
+    public async Task SaveAndRestoreCommandsBringBackItemsDoorsFlagsAndScore()
     {
-        // Saves go to files in the working directory, as in Program.
-        var host = new TestHost(storage: new FileStorageService());
-        try
-        {
-            var s = host.State;
-            s.Player.AddContent(s.Find<Honey>());
-            s.Find<Door>("YardDoor").UnsetState(ItemState.Closed);
-            s.SetGameFlag("TestFlag");
-            s.Once("TestOnce", () => { });
-            s.AddScore(7);
-            host.Play("save roundtrip");
-            s.AddScore(1);
-            Assert.Contains("already exists", host.Play("save roundtrip", "no"));
-            host.Play("restore roundtrip", "yes");
+        var host = new TestHost();
+        var s = host.State;
+        s.Player.AddContent(s.Find<Honey>());
+        s.Find<Door>("YardDoor").UnsetState(ItemState.Closed);
+        s.SetGameFlag("TestFlag");
+        s.Once("TestOnce", () => { });
+        s.AddScore(7);
+        host.Play("save roundtrip");
+        s.AddScore(1);
+        Assert.Contains("already exists", host.Play("save roundtrip", "no"));
+        host.Play("restore roundtrip", "yes");
 
-            s = host.State;
-            Assert.Same(s.Player, s.Find<Honey>().Container);
-            Assert.False(s.Find<Door>("YardDoor").HasState(ItemState.Closed));
-            Assert.True(s.HasGameFlag("TestFlag"));
-            Assert.True(s.HasOccured("TestOnce"));
-            Assert.Equal(7, s.CurrentScore);
-            Assert.Equal(s.Context.Game.Info.StartroomName, s.Player.Location.InternalId);
+        s = host.State;
+        Assert.Same(s.Player, s.Find<Honey>().Container);
+        Assert.False(s.Find<Door>("YardDoor").HasState(ItemState.Closed));
+        Assert.True(s.HasGameFlag("TestFlag"));
+        Assert.True(s.HasOccured("TestOnce"));
+        Assert.Equal(7, s.CurrentScore);
+        Assert.Equal(s.Context.Game.Info.StartroomName, s.Player.Location.InternalId);
 
-            s.AddScore(1);
-            host.Play("save roundtrip", "yes", "restore roundtrip", "yes");
-            Assert.Equal(8, host.State.CurrentScore);
-        }
-        finally
-        {
-            File.Delete("roundtrip.sav");
-            File.Delete("achievements.dat");
-        }
+        s.AddScore(1);
+        host.Play("save roundtrip", "yes", "restore roundtrip", "yes");
+        Assert.Equal(8, host.State.CurrentScore);
+
+        // A long name with one bad character at the end is refused at once.
+        Assert.Contains("is invalid", await Task.Run(() => host.Play("save " + new string('a', 40) + "!")).WaitAsync(TimeSpan.FromSeconds(10)));
     }
 
     [Fact]
     public void SaveFromAnotherVersionIsRefused()
     {
-        var host = new TestHost();
+        var host = new TestHost(start: false);
         var s = host.State;
         var data = s.Save();
         data.SaveGameVersion = "OLD";
-        host.Engine.Storage.SaveFile("old.sav", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data)));
+        var old = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data));
+        host.Engine.Storage.SaveFile("old.sav", old);
         s.SetGameFlag("Unsaved");
 
         host.Engine.RestoreSavedGame("old", invokedAsCommand: true);
 
         Assert.Same(s, host.State);
         Assert.True(s.HasGameFlag("Unsaved"));
+
+        // A refused auto save starts a new game in the start room and is removed.
+        host.Engine.Storage.SaveFile("@auto@.sav", old);
+        host.Engine.Settings.AutoSave = true;
+        host.Engine.StartNewGame(prompt: false, autoLoad: true);
+        Assert.Equal("ExamRoom", host.State.Player.Location?.InternalId);
+        Assert.False(host.Files.ContainsKey("@auto@.sav"));
     }
 
     [Fact]

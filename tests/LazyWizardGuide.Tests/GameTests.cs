@@ -55,7 +55,8 @@ public class GameTests
         var host = new TestHost();
         host.Play("talk to mirlena", "1", "2", "2");
         host.Play(OutOfTheExamRoom);
-        host.Play("south", "west", "south", "take teacup", "north", "east", "north", "west");
+        Assert.Contains("By the teacup you see a honey sachet.", host.Play("south", "west", "south", "x teacup"));
+        host.Play("take teacup", "north", "east", "north", "west");
         Assert.Contains("You are very kind, thank you!", host.Play("give teacup to mirlena"));
         Assert.Equal("ExamTable", host.State.Find<LazyWizardGuide.Game.Locations.Groundfloor.Items.Honey>().Container.InternalId);
     }
@@ -67,7 +68,9 @@ public class GameTests
         host.Play("talk to mirlena", "1", "3");
         host.Play(OutOfTheExamRoom);
         Assert.Contains("Which do you mean, ", host.Play("east", "take book"));
-        Assert.Contains("not allowed to take any books", host.Play("intermediate"));
+        Assert.Contains("not allowed to take any books", host.Play("magic book"));
+        // A new command instead of an answer keeps the dialog it starts.
+        Assert.Contains("Every book a student could wish for.", host.Play("take book", "talk to librarian", "1"));
     }
 
     [Fact]
@@ -102,7 +105,7 @@ public class GameTests
         var walkthrough = TestHost.Script("walkthrough.txt");
         var host = new TestHost();
         host.Play(walkthrough.Take(Array.IndexOf(walkthrough, "cast find on small rock") + 1).ToArray());
-        host.Play(TestHost.Script("rope-escape.txt"));
+        Assert.Contains("it will just drop down into the water", host.Play(TestHost.Script("rope-escape.txt")));
         Assert.Equal("SideOfSchool", host.State.Player.Location.InternalId);
         Assert.True(host.State.HasGameFlag("Exit_Completed"));
     }

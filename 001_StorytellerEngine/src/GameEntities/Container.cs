@@ -85,36 +85,31 @@ namespace StorytellerEngine.GameEntities
                 [ItemState.IsOn] = "On " + this.TheDesc + " you see"
             };
 
-            var containerDescription = ContainerDescription;
+            var containerDescription = ContainerDescription ?? "You see";
             var shouldAlsoStatesIfEmpty = false;
             var containedLocation = ItemState.None;
-            // A subclass ContainerDescription is used as is. No location is chosen then, so
-            // containedLocation stays None and the lookup on None is skipped.
-            if (containerDescription == null)
+            // The location comes from the flags; a subclass ContainerDescription replaces only the
+            // default phrase for it.
+            if (HasFlag(ItemFlags.OnContainer))
             {
-                containerDescription = "You see";
+                containedLocation = ItemState.IsOn;
+            } else if (HasFlag(ItemFlags.InContainer))
+            {
+                containedLocation = ItemState.IsIn;
+                shouldAlsoStatesIfEmpty = shouldAlsoDescribeIfEmpty;
+            } else if (HasFlag(ItemFlags.BehindContainer))
+            {
+                containedLocation = ItemState.IsBehind;
+            } else if (HasFlag(ItemFlags.UnderContainer))
+            {
+                containedLocation = ItemState.IsUnder;
+            }
 
-                if (HasFlag(ItemFlags.OnContainer))
-                {
-                    containedLocation = ItemState.IsOn;
-                } else if (HasFlag(ItemFlags.InContainer))
-                {
-                    containedLocation = ItemState.IsIn;
-                    shouldAlsoStatesIfEmpty = shouldAlsoDescribeIfEmpty;
-                } else if (HasFlag(ItemFlags.BehindContainer))
-                {
-                    containedLocation = ItemState.IsBehind;
-                } else if (HasFlag(ItemFlags.UnderContainer))
-                {
-                    containedLocation = ItemState.IsUnder;
-                }
-
-                // With no location flag set, containedLocation stays None and the "You see"
-                // default is kept.
-                if (locationDescription.ContainsKey(containedLocation))
-                {
-                    containerDescription = locationDescription[containedLocation];
-                }
+            // With no location flag set, containedLocation stays None and the "You see" default
+            // is kept.
+            if (ContainerDescription == null && locationDescription.ContainsKey(containedLocation))
+            {
+                containerDescription = locationDescription[containedLocation];
             }
 
             DescribeContainedLocation(containedLocation, containerDescription, shouldAlsoStatesIfEmpty);

@@ -67,9 +67,9 @@ namespace StorytellerEngine.GameEntities
 
             Say($"You turn {TheDesc} {dir.ToString().ToLower()} to {setting}.");
 
-            // Assumes Combination is set and NextCombination is below its length. Once the
-            // combination is complete, the next turn indexes past the end.
-            if (Combination[NextCombination].Direction == dir && Combination[NextCombination].Number == setting)
+            // Assumes Combination is set. Once the combination is complete, the next turn starts
+            // it over.
+            if (NextCombination < Combination.Length && Combination[NextCombination].Direction == dir && Combination[NextCombination].Number == setting)
             {
                 NextCombination++;
 

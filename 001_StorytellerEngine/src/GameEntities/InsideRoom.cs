@@ -13,13 +13,13 @@ namespace StorytellerEngine.GameEntities
 	
 	
 	/// <summary>
-	/// Sets the same Inside flag as its base and adds no other state.
+	/// An inside room that also has a window.
 	/// </summary>
 	public class InsideRoomWithWindow : InsideRoom
 	{
 		public InsideRoomWithWindow(string internalId) : base(internalId)
 		{
-			Flags |= ItemFlags.Inside;
+			Flags |= ItemFlags.HasWindow;
 		}
 	}
 }

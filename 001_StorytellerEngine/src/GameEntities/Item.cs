@@ -495,9 +495,9 @@ public class Item
 
     protected void SayOnce(string s)
     {
-        // The key comes from the text's hash code, so two different texts with equal hashes would
-        // share one flag.
-        var id = $"sayonce_{s.GetHashCode()}";
+        // The key is the text itself, so the flag still matches after a save is restored in
+        // another process, where string hash codes differ.
+        var id = $"sayonce_{s}";
         // The flag is set before the text is spoken, so the message is printed at most once per
         // stored game flag.
         if (!HasItemFlag(id))
@@ -1107,8 +1107,8 @@ public class Item
         if (ctx.Verb == Verbs.Turn && (ctx.Preposition == Prepositions.Off || ctx.IndirectPreposition == Prepositions.Off))
             return OnTurnOff();
 
-        // The argument is parsed with int.Parse, so a non-numeric argument throws FormatException
-        // here.
+        // The rule's AnyNumber token only takes a word that int.TryParse reads, so int.Parse
+        // succeeds here.
         if (ctx.Verb == Verbs.Turn && ctx.IndirectPreposition == Prepositions.To)
             return OnTurnTo(ctx.VerbParameter, int.Parse(ctx.Argument));
 

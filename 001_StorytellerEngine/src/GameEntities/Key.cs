@@ -25,8 +25,9 @@ public struct ItemWords
 		// An invalid noun matches any item, so a command naming only adjectives can still resolve.
 		bool nounMatch = noun == ParserDictionary.InvalidWord || (Nouns != null && Array.IndexOf(Nouns, noun) >= 0);
 		var allAdjectives = Adjectives;
-		// Every given adjective must be listed; a null adjective list matches anything.
-		bool adjectivesMatch = adjectives == null || adjectives.All(a => Array.IndexOf(allAdjectives, a) >= 0);
+		// Every given adjective must be listed; a null adjective list matches anything, while an
+		// item without adjectives matches none.
+		bool adjectivesMatch = adjectives == null || adjectives.All(a => allAdjectives != null && Array.IndexOf(allAdjectives, a) >= 0);
 		return  nounMatch && adjectivesMatch;
 	}
 }

@@ -612,8 +612,8 @@ namespace StorytellerEngine.Parser
                 .AddToken(EnglishGrammarTokenType.Preposition, Dictionary.Prepositions.Off, Dictionary.Prepositions.On)
                 .AddToken(EnglishGrammarTokenType.Object);
             // Example: "turn dial left to 5" gives DirectObject dial, VerbParameter left and
-            // IndirectPreposition To. The number is then handled by ApplyRule, and
-            // ParseMatchedWords has no branch for a number type.
+            // IndirectPreposition To. ApplyRule reads the number as an AnyWord, which
+            // ParseMatchedWords puts in Arg.
             AddCustomGrammarRule(Dictionary.Verbs.Turn)
                 .AddToken(EnglishGrammarTokenType.Object)
                 .AddToken(EnglishGrammarTokenType.Helper, Dictionary.HelperWords.Left, Dictionary.HelperWords.Right)
@@ -749,6 +749,9 @@ namespace StorytellerEngine.Parser
                 // word.
                 var noun = group.SingleOrDefault(w => w.Type == WordType.Noun);
                 var adj = group.SingleOrDefault(w => w.Type == WordType.Adjective);
+                // Before the last word, a word that can be an adjective is read as one.
+                if (adj != null && index != wordsOfSentence.Count - 1)
+                    noun = null;
                 // Too many nouns
                 if (noun != null && index != wordsOfSentence.Count - 1)
                 {

@@ -22,7 +22,7 @@ namespace StorytellerEngine.GameEntities.CommonItems
 		{
 			Say($"No need to close {TheDesc}, after you {{yellow}}fill{{}} things from {TheDesc} I'll make sure\r\n" +
 				$"\t\t\t\t\tit is closed, don't worry!");
-			return base.OnOpen();
+			return base.OnClose();
 		}
 	}
 }

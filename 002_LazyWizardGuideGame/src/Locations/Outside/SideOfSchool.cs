@@ -51,11 +51,11 @@ public class SideOfSchool : OutsideRoom
     }
 
     /// <summary>
-    /// Arriving here by Down or Out counts as the rope escape.
+    /// The player arriving here by Down or Out counts as the rope escape.
     /// </summary>
     protected override void ActorEntering(Actor actor, RoomDirections entryDirection)
     {
-        if (actor is PlayerActor && entryDirection == RoomDirections.Down || entryDirection == RoomDirections.Out)
+        if (actor is PlayerActor && (entryDirection == RoomDirections.Down || entryDirection == RoomDirections.Out))
         {
             // Once keyed on "Escape" keeps the score and the Act 2 trigger from repeating on later
             // arrivals.

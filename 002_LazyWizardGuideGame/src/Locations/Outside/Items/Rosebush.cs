@@ -50,7 +50,7 @@ public class Rosebush : Prop
             return true;
         }
             
-        return base.OnCutWith(withObject);
+        return base.OnCutOffWith(withObject);
     }
 
     /// <summary>

@@ -198,7 +198,7 @@ public abstract class Rope : ComplexItem
     }
 
     /// <summary>
-    /// Unlike OnCut, this path does not check whether the rope has been pulled from the water.
+    /// Like OnCut, the scissors do not cut before the rope has been pulled from the water.
     /// </summary>
     protected override bool OnCutOffWith(Item withObject)
     {
@@ -209,6 +209,11 @@ public abstract class Rope : ComplexItem
         }
         if (withObject is GardeningScissors scissors)
         {
+            if (!IsPulledFromWater)
+            {
+                Say("If you cut the rope now, it will just drop down into the water and you will never get it.");
+                return true;
+            }
             CutOffRopeFromPier(scissors);
             CutOffBootsFromRope(scissors,false);
             return true;
