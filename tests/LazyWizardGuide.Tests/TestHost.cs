@@ -16,11 +16,11 @@ public class TestHost : IScreenService, IStorageService, IUIIntegrationService
     public Engine Engine { get; }
     public EngineState? LastState { get; private set; }
 
-    public TestHost(bool start = true, IStorageService storage = null)
+    public TestHost(bool start = true)
     {
         // The context is shared, so the world of an earlier test is dropped first.
         GameContext.Instance.Reset();
-        Engine = Engine.Create(new Game.Game(), this, new EncryptingStorageWrapperService(storage ?? this), this, new NullDebugService());
+        Engine = Engine.Create(new Game.Game(), this, new EncryptingStorageWrapperService(this), this, new NullDebugService());
         if (start)
             Engine.StartNewGame(prompt: false);
     }
