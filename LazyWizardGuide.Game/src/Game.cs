@@ -129,8 +129,8 @@ namespace LazyWizardGuide.Game
         /// </summary>
         private void SetupAct2(GameState state)
         {
-            var proof = state.Find<Honey>();
-            state.Find<Container>("KitchenTableOne").AddContent(proof);
+            var honey = state.Find<Honey>();
+            state.Find<Container>("KitchenTableOne").AddContent(honey);
         }
 
         /// <summary>

@@ -92,28 +92,24 @@ namespace LazyWizardGuide.Game.Spells
         {
             // Runs at most once through Once, so repeat casts on boots add no second copy and no
             // second point.
-            Action secondTimeAction = () =>
+            this.Once("SummonedBootsOfThomas", () =>
             {
                 var boots = this.GameState.Find<BootsOfThomas>();
                 this.GameState.Player.AddContent(boots);
                 Item.Say($"Out of thin air {boots.TheDesc} {this.Appear(boots)}. You put {boots.ItOrThem} into your pocket.");
                 this.GameState.AddScore(1);
-            };
-
-            this.Once("SummonedBootsOfThomas", secondTimeAction);
+            });
         }
 
         private void FindSmallBone()
         {
-            Action secondTimeAction = () =>
+            this.Once("SummonedSmallBone", () =>
             {
                 var bone = this.GameState.Find<SmallBone>();
                 this.GameState.Player.AddContent(bone);
                 Item.Say($"Out of thin air {bone.TheDesc} {this.Appear(bone)}. You put {bone.ItOrThem} into your pocket.");
                 this.GameState.AddScore(1);
-            };
-
-            this.Once("SummonedSmallBone", secondTimeAction);
+            });
         }
 
         /// <summary>

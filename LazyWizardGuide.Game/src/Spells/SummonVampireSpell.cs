@@ -34,8 +34,8 @@ namespace LazyWizardGuide.Game.Spells
                 Item.Say("This spell requires {yellow}bonedust{} and {yellow}nightmoss{}.");
                 if (this.GameState.Random.Next(100) < 50)
                 {
-                    var exam = this.GameState.Find<ExamJinn>();
-                    exam.EnterNewLocation(this.GameState.Player.Location);
+                    var jinn = this.GameState.Find<ExamJinn>();
+                    jinn.EnterNewLocation(this.GameState.Player.Location);
                 }
 
                 return true; // <------

@@ -9,9 +9,8 @@ public enum ActorState
     Dead,
 
     /// <summary>
-    /// The game's names for Sleeping and Normal.
+    /// The game's name for Normal.
     /// </summary>
-    Sleeping1 = Sleeping,
     Awake = Normal,
 }
 

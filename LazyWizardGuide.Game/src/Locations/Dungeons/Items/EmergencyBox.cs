@@ -86,7 +86,7 @@ namespace LazyWizardGuide.Game.Locations.Dungeons.Items
                 return true;
             }
             // Only a magic rock breaks the lid; any other item bounces off and changes nothing.
-            if (objectToUse is Yard.Items.MagicRock magicRock)
+            if (objectToUse is Yard.Items.MagicRock)
             {
                 Say($"You hit the glass lid with {objectToUse.TheDesc} and it immediately breaks.");
                 // Clearing Closed and Locked lets the contents be reached through the broken lid.

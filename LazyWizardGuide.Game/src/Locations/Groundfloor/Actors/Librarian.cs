@@ -35,7 +35,7 @@ namespace LazyWizardGuide.Game.Locations.Groundfloor.Actors
         }
         public void FallsAsleep()
         {
-            ChangeActorState(ActorState.Sleeping1);
+            ChangeActorState(ActorState.Sleeping);
         }
 
         public void Wakeup()

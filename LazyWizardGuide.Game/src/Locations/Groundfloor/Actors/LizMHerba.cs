@@ -28,7 +28,7 @@ namespace LazyWizardGuide.Game.Locations.Groundfloor.Actors
 
         public override void Accept(Item item)
         {
-            if (item is GardeningScissors scissors)
+            if (item is GardeningScissors)
             {
                 // Returning the scissors gives score and an achievement only once; later returns
                 // only repeat that the player may keep them.

@@ -39,7 +39,7 @@ namespace LazyWizardGuide.Game.Locations.Groundfloor.Actors
             // The base acceptance runs first, then the boots are rewarded with night moss, two
             // points and the completion flag.
             base.Accept(item);
-            if (item is OldBoots boots)
+            if (item is OldBoots)
             {
                 var moss = GameState.Find<NightMoss>();
                 SayAsActor("Ooh me boots! Thank ya! Thank ya kindly!");

@@ -184,7 +184,7 @@ public abstract class Rope : ComplexItem
         }
         if (fromObject.InternalId == "Pier")
             return OnCut();
-        if (fromObject is OldBoots boots)
+        if (fromObject is OldBoots)
         {
             CutOffBootsFromRope(scissors);
             return true;
@@ -231,7 +231,7 @@ public abstract class Rope : ComplexItem
     /// Sets CutOffBoots and Completed_RopeBoots only once; the boots are dropped at the player's
     /// location, not in the inventory.
     /// </summary>
-    internal void CutOffBootsFromRope(GardeningScissors scissors,bool reportIfUncut=true)
+    internal void CutOffBootsFromRope(GardeningScissors scissors,bool reportIfAlreadyCut=true)
     {
         if (!AreTheBootsCutOff)
         {
@@ -243,7 +243,7 @@ public abstract class Rope : ComplexItem
         }
         else
         {
-            if (reportIfUncut)
+            if (reportIfAlreadyCut)
                 Say($"The boots are no longer attached to the rope.");
         }
     }
@@ -356,7 +356,7 @@ public abstract class Rope : ComplexItem
 
     public override void ExplainWhyCannotRemove(Item item)
     {
-        if (item is OldBoots boots)
+        if (item is OldBoots)
         {
             Say("The boots are tied to the rope with a knot you do not know how to untie. So you cannot open the knot. So you cannot get at the boots.");
             GameState!.SetGameFlag("Tried_Rope");
