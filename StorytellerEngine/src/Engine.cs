@@ -444,22 +444,22 @@ might get restored."
             saveGame(savename);
         }
 
-        public static bool IsValidSaveName(string n)
+        public static bool IsValidSaveName(string saveName)
         {
             // The name must begin and end with a word character and may hold single spaces between
             // words, the first word at least two characters long. For example "my save" matches,
             // while "a" (one character) and "a  b" (two spaces) do not. Each space starts a new
             // word, so a long invalid name is refused at once.
-            return Regex.IsMatch(n, @"^\w\w+(?:\s\w+)*$");
+            return Regex.IsMatch(saveName, @"^\w\w+(?:\s\w+)*$");
         }
 
-        public bool IsSavedGame(string n)
+        public bool IsSavedGame(string saveName)
         {
-            if (!IsValidSaveName(n))
+            if (!IsValidSaveName(saveName))
             {
                 return false;
             }
-            var saveFilename = n + ".sav";
+            var saveFilename = saveName + ".sav";
             return Storage.Exists(saveFilename);
         }
 
@@ -585,7 +585,7 @@ might get restored."
         /// </summary>
         public void RunAutomation(string[] commands, bool loop = false)
         {
-            var loopc = 0;
+            var passCount = 0;
             for (; ; )
             {
                 foreach (var c in commands)
@@ -607,10 +607,10 @@ might get restored."
 
                     if (c.Contains("|"))
                     {
-                        var cs = c.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries)
+                        var choices = c.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries)
                             .Select(s => s.Trim()).ToArray();
-                        var i = Context.GameState.Random.Next(0, cs.Length);
-                        this.ProcessInput(cs[i]);
+                        var i = Context.GameState.Random.Next(0, choices.Length);
+                        this.ProcessInput(choices[i]);
                     }
                     else
                     {
@@ -618,14 +618,14 @@ might get restored."
                     }
                 }
 
-                if (!loop || loopc >= 100)
+                if (!loop || passCount >= 100)
                 {
                     break;
                 }
 
                 this.ResetGame();
                 this.StartNewGame(false, false);
-                loopc++;
+                passCount++;
             }
         }
 
@@ -645,17 +645,17 @@ might get restored."
             debug?.OnWriteLine(str);
         }
 
-        public void SetTitle(string str)
+        public void SetTitle(string roomName)
         {
             // -1 tells the screen that the game has no achievements, which is different from zero
             // earned.
-            var ach = -1;
+            var achievedCount = -1;
             if (Context.Game.Info.HasAchievements)
             {
-                ach = Context.GameState.Achievements.Count(a => a.IsAchieved);
+                achievedCount = Context.GameState.Achievements.Count(a => a.IsAchieved);
             }
 
-            this.Screen.SetTitle(Context.Game.Info.Title, str, Context.GameState.CurrentScore, Context.GameState.MaxScore, ach);
+            this.Screen.SetTitle(Context.Game.Info.Title, roomName, Context.GameState.CurrentScore, Context.GameState.MaxScore, achievedCount);
         }
 
         public void UpdateTitle()

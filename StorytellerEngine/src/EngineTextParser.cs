@@ -248,9 +248,7 @@ public class EngineTextParser
 
         if (parsedCommand.DirectObject?.IsValid == true)
         {
-            Item[] foundObjects = null;
-
-            foundObjects = FindObjects(parsedCommand.DirectObject);
+            Item[] foundObjects = FindObjects(parsedCommand.DirectObject);
 
             // Verb filters apply only when there is more than one candidate, so a single match is
             // never filtered away.
@@ -503,27 +501,27 @@ public class EngineTextParser
 
     private IEnumerable<Item> FindCommonTargets(Container location, int noun, IEnumerable<int> adjectives)
     {
-        // If room is dark, you cannot see the characters inside them, unless the room has light
+        // If room is dark, you cannot see the common items inside them, unless the room has light
         if (location.HasFlag(ItemFlags.Dark) && !location.HasState(ItemState.LightsOn))
             yield break;
 
-        List<Item> characters = null;
+        List<Item> commonItems = null;
 
         if (location.HasFlag(ItemFlags.Outside))
-            characters = Context.GameState.CommonItems[ItemFlags.Outside];
+            commonItems = Context.GameState.CommonItems[ItemFlags.Outside];
         else if (location.HasFlag(ItemFlags.Inside))
-            characters = Context.GameState.CommonItems[ItemFlags.Inside];
+            commonItems = Context.GameState.CommonItems[ItemFlags.Inside];
 
-        if (characters == null)
+        if (commonItems == null)
             yield break;
 
-        if (characters.Count == 0)
+        if (commonItems.Count == 0)
             yield break;
 
-        foreach (var ch in characters)
+        foreach (var item in commonItems)
         {
-            if (ch.Matches(noun, adjectives))
-                yield return ch;
+            if (item.Matches(noun, adjectives))
+                yield return item;
         }
     }
 

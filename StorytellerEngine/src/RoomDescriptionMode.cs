@@ -15,7 +15,7 @@ public enum GameEventType {
 }
 
 /// <summary>
-/// FirstLong presumably gives the long text on the first visit and the short one afterwards.
+/// FirstLong gives the long text on the first visit and the short one afterwards.
 /// </summary>
 public enum RoomDescriptionMode {
     AlwaysShort,

@@ -200,7 +200,7 @@ namespace StorytellerEngine
 			if (string.IsNullOrWhiteSpace(obj.Argument))
 			{
 				// Lists saves by bare name; the "@auto@" autosave is hidden from the player.
-				var saveFiles = engine.Storage.GetFiles("*.sav").Select(f => Path.GetFileNameWithoutExtension(f)).Where(f => f != "@auto@").ToArray();
+				var saveFiles = engine.Storage.GetFiles("*.sav").Select(f => Path.GetFileNameWithoutExtension(f)).Where(f => f != Engine.AutoSaveGame).ToArray();
 				if (saveFiles.Length == 0)
 				{
 					Say("I could not find any save files!");
@@ -208,9 +208,9 @@ namespace StorytellerEngine
 				}
 
 				Say("I found the following save files.");
-				foreach (var str in saveFiles)
+				foreach (var saveName in saveFiles)
 				{
-					Say(" - " + str);
+					Say(" - " + saveName);
 				}
 
 				Say("Type {yellow}load savename{} to restore the one you want.");
@@ -267,32 +267,32 @@ namespace StorytellerEngine
 			// GetElapsed is treated as a count of seconds. Example: 3725 gives "1 hours 2 minutes
 			// 5 seconds"; zero-valued parts are skipped.
 			var elapsed = TimeSpan.FromSeconds(Context.GameState.GetElapsed());
-			var str = "You have been playing for";
+			var message = "You have been playing for";
 			if (elapsed.Days > 0)
 			{
-				str += $" {{yellow}}{elapsed.Days}{{}} days";
+				message += $" {{yellow}}{elapsed.Days}{{}} days";
 			}
 			if (elapsed.Hours > 0)
 			{
-				str += $" {{yellow}}{elapsed.Hours}{{}} hours";
+				message += $" {{yellow}}{elapsed.Hours}{{}} hours";
 			}
 			if (elapsed.Minutes > 0)
 			{
-				str += $" {{yellow}}{elapsed.Minutes}{{}} minutes";
+				message += $" {{yellow}}{elapsed.Minutes}{{}} minutes";
 			}
 			if (elapsed.Seconds > 0)
 			{
-				str += $" {{yellow}}{elapsed.Seconds}{{}} seconds";
+				message += $" {{yellow}}{elapsed.Seconds}{{}} seconds";
 			}
 
 			// Only an exact zero gets this text; a sub-second positive duration prints no units at
 			// all.
 			if (elapsed.TotalSeconds == 0)
 			{
-				str += " no time at all";
+				message += " no time at all";
 			}
 
-			Say(str + ".");
+			Say(message + ".");
 		}
 
 		public void OnAchievements(CommandContext obj)
@@ -320,9 +320,9 @@ namespace StorytellerEngine
 			if (succeeded.Length > 0)
 			{
 				Say("{yellow}Unlocked achievements:{}");
-				foreach (var ack in succeeded)
+				foreach (var achievement in succeeded)
 				{
-					Say("- " + ack.ToString());
+					Say("- " + achievement.ToString());
 				}
 			}
 
@@ -347,9 +347,9 @@ namespace StorytellerEngine
 					Say($"You have {{yellow}}{failed.Length}{{}} more achievements to unlock.");
 				}
 
-				foreach (var ack in failedButShown)
+				foreach (var achievement in failedButShown)
 				{
-					Say("- " + ack.ToString());
+					Say("- " + achievement.ToString());
 				}
 			}
 		}

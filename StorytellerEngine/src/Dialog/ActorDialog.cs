@@ -113,7 +113,7 @@ public class ActorDialog {
     /// Matches any word before a colon, so it must stay after the say, me, print and other keyword
     /// checks.
     /// </summary>
-    private static Regex ActorSaysRegex_OLD = new Regex("^\\w+\\:");
+    private static Regex NamedActorSaysRegex = new Regex("^\\w+\\:");
     private static Regex ActorSaysRegex = new Regex("^say\\:");
     private static Regex ActorEmotesRegex = new Regex("^me\\:");
     private static Regex EngineSaysRegex = new Regex("^print\\:");
@@ -235,14 +235,14 @@ public class ActorDialog {
                         var flagList = Regex.Matches(match.Groups["flags"].Value, @"!?\[\w+\]");
                         instr.Condition = new DialogInstruction.ConditionalFlag[flagList.Count];
                         for(int i = 0; i < flagList.Count; ++i) {
-                            var fl = flagList[i].Value;
+                            var flagToken = flagList[i].Value;
                             bool negate = false;
-                            if (fl.StartsWith("!")) {
+                            if (flagToken.StartsWith("!")) {
                                 negate = true;
-                                fl = fl.Substring(1);
+                                flagToken = flagToken.Substring(1);
                             }
-                            var txt = fl.Trim(new char[] { '[', ']' });
-                            instr.Condition[i] = new DialogInstruction.ConditionalFlag(negate, txt);
+                            var flagName = flagToken.Trim(new char[] { '[', ']' });
+                            instr.Condition[i] = new DialogInstruction.ConditionalFlag(negate, flagName);
                         }
                     } else if (match.Groups["meta"].Success) {
                         instr.Meta = ParseMeta(match.Groups["meta"].ToString());
@@ -265,7 +265,7 @@ public class ActorDialog {
                             Lines = line.Substring(line.IndexOf(':') + 1).Trim()
                         }
                     );
-                } else if (ActorSaysRegex.IsMatch(line) || ActorSaysRegex_OLD.IsMatch(line)) {
+                } else if (ActorSaysRegex.IsMatch(line) || NamedActorSaysRegex.IsMatch(line)) {
                     // For "say:" lines the Actor value is the keyword "say"; for the word-colon
                     // form it is that word.
                     string actor = line.Substring(0, line.IndexOf(':'));

@@ -55,8 +55,7 @@ public class Actor : Container
         base.RestoreItem(game, data);
         if (data.ObjectState.ContainsKey("Location"))
         {
-            var loc = game.Find<Room>(data.ObjectState["Location"].ToString());
-            Location = loc;
+            Location = game.Find<Room>(data.ObjectState["Location"].ToString());
         }
 
         if (data.ObjectState.ContainsKey("Worn"))
@@ -93,14 +92,14 @@ public class Actor : Container
         var idleActions = desc.GetProperty("idleActions", null);
         if (idleActions != null)
         {
-            IdleActions = new List<(int chance, string action)>();
+            IdleActions = new List<(int weight, string action)>();
             foreach (var idleAction in idleActions.Split(';'))
             {
                 var commaPos = idleAction.IndexOf(',');
-                var chance = int.Parse(idleAction.Substring(0, commaPos));
+                var weight = int.Parse(idleAction.Substring(0, commaPos));
                 var action = idleAction.Substring(commaPos + 1);
 
-                IdleActions.Add((chance, action));
+                IdleActions.Add((weight, action));
             }
         }
     }
@@ -300,11 +299,11 @@ public class Actor : Container
             // 3 the second. The loop always ends because r is below the total weight.
             var r = GameState.Random.Next(totalWeight);
             var i = 0;
-            var ws = 0;
+            var cumulativeWeight = 0;
             while (true)
             {
-                ws += IdleActions[i].weight;
-                if (r < ws) break;
+                cumulativeWeight += IdleActions[i].weight;
+                if (r < cumulativeWeight) break;
                 i++;
             }
 

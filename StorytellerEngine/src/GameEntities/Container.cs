@@ -70,7 +70,7 @@ namespace StorytellerEngine.GameEntities
         /// </summary>
         public virtual void DescribeContents(bool shouldAlsoDescribeIfEmpty = true)
         {
-            List<ItemState> remainingCans = new List<ItemState>()
+            List<ItemState> remainingLocations = new List<ItemState>()
             {
                 ItemState.IsOn,
                 ItemState.IsIn,
@@ -86,7 +86,7 @@ namespace StorytellerEngine.GameEntities
             };
 
             var containerDescription = ContainerDescription ?? "You see";
-            var shouldAlsoStatesIfEmpty = false;
+            var stateIfEmpty = false;
             var containedLocation = ItemState.None;
             // The location comes from the flags; a subclass ContainerDescription replaces only the
             // default phrase for it.
@@ -96,7 +96,7 @@ namespace StorytellerEngine.GameEntities
             } else if (HasFlag(ItemFlags.InContainer))
             {
                 containedLocation = ItemState.IsIn;
-                shouldAlsoStatesIfEmpty = shouldAlsoDescribeIfEmpty;
+                stateIfEmpty = shouldAlsoDescribeIfEmpty;
             } else if (HasFlag(ItemFlags.BehindContainer))
             {
                 containedLocation = ItemState.IsBehind;
@@ -112,12 +112,12 @@ namespace StorytellerEngine.GameEntities
                 containerDescription = locationDescription[containedLocation];
             }
 
-            DescribeContainedLocation(containedLocation, containerDescription, shouldAlsoStatesIfEmpty);
+            DescribeContainedLocation(containedLocation, containerDescription, stateIfEmpty);
             // Stops the main location from being listed twice. Removing None does nothing, so all
             // four locations are then listed below.
-            remainingCans.Remove(containedLocation);
+            remainingLocations.Remove(containedLocation);
 
-            remainingCans.ForEach(l =>
+            remainingLocations.ForEach(l =>
             {
                 DescribeContainedLocation(l, locationDescription[l], false);
             });

@@ -122,12 +122,12 @@ namespace StorytellerEngine.GameEntities
 		
 		public override bool CanSeeContent(Item item)
 		{
-			bool sup = base.CanSeeContent(item);
+			bool baseCanSee = base.CanSeeContent(item);
 			
 			// Whatever the base hides stays hidden; in the dark only items flagged
 			// VisibleInDarkness stay visible.
-			if(HasState(ItemState.LightsOn) || !sup)
-				return sup;
+			if(HasState(ItemState.LightsOn) || !baseCanSee)
+				return baseCanSee;
 			
 			// Always visible in darkness
 			if(item.HasFlag(ItemFlags.VisibleInDarkness))

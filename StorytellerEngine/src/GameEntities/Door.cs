@@ -308,11 +308,9 @@ namespace StorytellerEngine.GameEntities
 
             if (current != null)
             {
-                var cur = current!;
-
                 // The door is mapped back to a direction in the player's current room, and a
                 // normal move is made that way.
-                RoomDirections dir = cur.GetDirectionFor(this);
+                RoomDirections dir = current.GetDirectionFor(this);
                 player.MakePlayerMove(dir);
                 return true;
             }

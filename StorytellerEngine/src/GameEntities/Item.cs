@@ -534,10 +534,10 @@ public class Item
         {
             // When no specific flag is set and the item is held by an actor, the actor refusing to
             // part with it is reported instead of it being fixed in place.
-            var gs = Container as Actor;
-            if (gs != null)
+            var holdingActor = Container as Actor;
+            if (holdingActor != null)
             {
-                Say($"{gs.TheDesc.Capitalize()} does not wish to part with {TheDesc}.");
+                Say($"{holdingActor.TheDesc.Capitalize()} does not wish to part with {TheDesc}.");
             }
             else
             {
@@ -746,25 +746,25 @@ public class Item
     {
         // First see if we have many flexible handlers registered
         // for this pattern.
-        string handledId = ctx.GetHandlerCode();
+        string handlerCode = ctx.GetHandlerCode();
         // A registered simple handler that returns false falls through to the built-in table
         // below, not to the complex handlers.
-        if (handledId != null && simpleVerbHandlers.ContainsKey(handledId))
+        if (handlerCode != null && simpleVerbHandlers.ContainsKey(handlerCode))
         {
-            if (simpleVerbHandlers[handledId]())
+            if (simpleVerbHandlers[handlerCode]())
             {
                 return true;
             }
         }
         else if (
-            handledId != null &&
-            complexVerbHandlers.ContainsKey(handledId)
+            handlerCode != null &&
+            complexVerbHandlers.ContainsKey(handlerCode)
             )
         {
             // The complex handler receives ctx.IndirectObject and follows the same fall-through
             // rule when it returns false.
             if (
-                complexVerbHandlers[handledId](ctx.IndirectObject)
+                complexVerbHandlers[handlerCode](ctx.IndirectObject)
                 )
             {
                 return true;

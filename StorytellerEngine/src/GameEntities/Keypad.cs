@@ -53,10 +53,10 @@ public class Keypad : Prop
 				// keypad unlocks.
 				if (string.IsNullOrEmpty(UnlockTarget) == false)
 				{
-					Item? container = this.GameState.Find<Item>(UnlockTarget);
-					if (container != null && container.HasFlag(ItemFlags.Lockable))
+					Item? target = this.GameState.Find<Item>(UnlockTarget);
+					if (target != null && target.HasFlag(ItemFlags.Lockable))
 					{
-						container.UnsetState(ItemState.Locked);
+						target.UnsetState(ItemState.Locked);
 					}
 				}
 

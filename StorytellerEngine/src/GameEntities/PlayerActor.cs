@@ -64,7 +64,7 @@ public class PlayerActor : Actor
 		}
 
 		// A go without a direction asks which way; go with a direction moves.
-		if (ctx.Verb == Verbs.Go && ctx.VerbParameter == 0)
+		if (ctx.Verb == Verbs.Go && ctx.VerbParameter == ParserDictionary.InvalidWord)
 		{
 			return OnGo();
 		}
@@ -77,7 +77,7 @@ public class PlayerActor : Actor
 		if (ctx.Verb == Verbs.Stand)
 		{
 			// Both a bare stand and stand up make the player stand.
-			if (ctx.VerbParameter == Verbs.Up || ctx.VerbParameter == 0)
+			if (ctx.VerbParameter == Verbs.Up || ctx.VerbParameter == ParserDictionary.InvalidWord)
 				return OnStand();
 		}
 

@@ -315,17 +315,17 @@ namespace StorytellerEngine.GameEntities
 			var exits  = Exits.Where(x => !x.Value.IsSecret && !x.Value.IsSilent && !x.Value.IsSecondary && x.Value.CanEnter).Where(FilterVisibleExits);
 			// Names are sorted alphabetically, so the listing order does not follow the
 			// dictionary.
-			var strs   = exits.Select(x => x.Key.ToString().ToLower()).OrderBy(x => x).ToArray();
-			var andText = string.Join(", ", strs.Take(strs.Length - 1).Select(x => "{yellow}" + x + "{}"));
+			var exitNames = exits.Select(x => x.Key.ToString().ToLower()).OrderBy(x => x).ToArray();
+			var andText = string.Join(", ", exitNames.Take(exitNames.Length - 1).Select(x => "{yellow}" + x + "{}"));
 				 
-			if(strs.Length == 0)
+			if(exitNames.Length == 0)
 				Say("As worrysome as that sounds, you do not seem to be able to locate any exits from here.");
-			else if(strs.Length == 1)
-				Say("The only exit you see is {yellow}" + strs[0] + "{}.");
-			else if(strs.Length == 2)
-				Say($"You see two exits, {{yellow}}{strs[0]}{{}} and {{yellow}}{strs[1]}{{}}.");
-			else if(strs.Length > 2)
-				Say($"You see several exits; {andText} and {{yellow}}{strs[strs.Length-1]}{{}}.");
+			else if(exitNames.Length == 1)
+				Say("The only exit you see is {yellow}" + exitNames[0] + "{}.");
+			else if(exitNames.Length == 2)
+				Say($"You see two exits, {{yellow}}{exitNames[0]}{{}} and {{yellow}}{exitNames[1]}{{}}.");
+			else if(exitNames.Length > 2)
+				Say($"You see several exits; {andText} and {{yellow}}{exitNames[exitNames.Length-1]}{{}}.");
 		}
 		
 		

@@ -699,10 +699,10 @@ namespace StorytellerEngine.Parser
             if (rule == null)
             {
                 // Check if any of the words are Unknown, return fail with it
-                Word[] wordsArray = wordsOfSentence.FirstOrDefault(w => w.All(ww => ww.Type == WordType.Unknown));
-                if (wordsArray != null)
+                Word[] unknownWord = wordsOfSentence.FirstOrDefault(w => w.All(ww => ww.Type == WordType.Unknown));
+                if (unknownWord != null)
                 {
-                    return ParserResult.FailedWithUnknownWord(wordsArray.First().WordBaseForm);
+                    return ParserResult.FailedWithUnknownWord(unknownWord.First().WordBaseForm);
                 }
                 else
                 {
@@ -820,8 +820,8 @@ namespace StorytellerEngine.Parser
         private static ParserResult ParseMatchedWords(WordRef[] matchedWords)
         {
             ParsedCommand returnvalue = new ParsedCommand();
-            bool wasPreposition = false;
-            bool wasDo = false;
+            bool argIsDirectObject = false;
+            bool hasDirectObject = false;
 
             for (int i = 0; i < matchedWords.Length; i++)
             {
@@ -896,10 +896,10 @@ namespace StorytellerEngine.Parser
 
                     // Any object after the first overwrites IndirectObject, so a third object
                     // would replace the second.
-                    if (!wasDo)
+                    if (!hasDirectObject)
                     {
                         returnvalue.DirectObject = refs;
-                        wasDo = true;
+                        hasDirectObject = true;
                     }
                     else
                     {
@@ -917,16 +917,16 @@ namespace StorytellerEngine.Parser
                         throw new System.NotSupportedException("WordRef cannot be Duo for other than noun and adjective!");
                     }
 
-                    if (wasPreposition)
+                    if (argIsDirectObject)
                     {
-                        wasPreposition = false;
-                        wasDo = true;
+                        argIsDirectObject = false;
+                        hasDirectObject = true;
                     }
                 }
 
                 if (words.Word.Type == WordType.Preposition)
                 {
-                    if (wasDo)
+                    if (hasDirectObject)
                     {
                         returnvalue.IndirectPreposition = words.Word.Id;
                     }
@@ -949,7 +949,7 @@ namespace StorytellerEngine.Parser
                     // A word before a preposition stands where the direct object would, so the
                     // object after it is indirect ("cast zap on troll"); a number does not ("enter
                     // 42 on keypad").
-                    wasPreposition = !int.TryParse(returnvalue.Arg, out _);
+                    argIsDirectObject = !int.TryParse(returnvalue.Arg, out _);
                 }
                 else if (words.Word.Type == WordType.Determiner)
                 {
